@@ -10,6 +10,13 @@ namespace PelsaVel.Reports.Reporters
     internal partial class TxtTable
     {
         /// <summary>
+        /// Marks a row of the table: either MultipleColumns or SpanColumns.
+        /// </summary>
+        private interface IRow
+        {
+        }
+
+        /// <summary>
         /// A row with one cell per column. The width of each column is the longest line of that
         /// cell's text.
         /// </summary>
