@@ -77,12 +77,11 @@ namespace PelsaVel.Reports.Reporters
                 return;
             }
 
-            // Takes the maximum width for each column over all normal rows. Zip cuts to the
-            // shortest sequence. If every row is a span row, Aggregate throws on the empty
-            // sequence.
+            // Takes the maximum width for each column over all normal rows, starting from zero
+            // widths, so a table of span rows alone folds to zero widths.
             var maxColumnLengths = rows.OfType<MultipleColumns>()
                 .Select(mc => mc.ColumnWidths)
-                .Aggregate((widths1, widths2) => widths1.Zip(widths2, (width1, width2) => Math.Max(width1, width2)));
+                .Aggregate(Enumerable.Repeat(0, _columnCount), (widths1, widths2) => widths1.Zip(widths2, (width1, width2) => Math.Max(width1, width2)));
 
             foreach (var row in rows)
             {

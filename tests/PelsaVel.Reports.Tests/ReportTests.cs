@@ -91,6 +91,15 @@ namespace PelsaVel.Reports.Tests
                 reporter.WriteTable(new Table(2, new TableRow(new TableCell("only one"))))));
         }
 
+        [Fact]
+        public void TextReportWritesTableOfSpanRowsOnly()
+        {
+            var text = File.ReadAllText(WriteReport(".txt", reporter =>
+                reporter.WriteTable(new Table(2, new TableRow(new TableCell("Totals", 2))))));
+
+            Assert.Equal(Environment.NewLine + "Totals" + Environment.NewLine, text);
+        }
+
         [Theory]
         [InlineData(".pdf")]
         [InlineData(".HTML")]
