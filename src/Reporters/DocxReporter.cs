@@ -5,6 +5,7 @@ namespace PelsaVel.Reports.Reporters
     using System.IO;
     using System.Linq;
     using System.Net;
+    using System.Text.RegularExpressions;
     using System.Windows;
     using System.Xml.Linq;
     using PelsaVel.Reports.Elements;
@@ -96,7 +97,7 @@ BDO[DIR=""rtl""] { direction: rtl; unicode-bidi: bidi-override }
 
         /// <summary>
         /// The HTML goes to a temporary file whose extension is swapped to ".html". The empty file
-        /// created by GetTempFileName under the original name is not removed here.
+        /// created by GetTempFileName under the original name is removed in Dispose.
         /// </summary>
         public DocxReporter(string title, FileInfo reportFile) : base(title, reportFile)
         {
@@ -132,10 +133,11 @@ BDO[DIR=""rtl""] { direction: rtl; unicode-bidi: bidi-override }
             // to be disposed before the file is read back.
             _htmlReporter.Write(ReportContent);
             _htmlReporter.Dispose();
-            // Entities are decoded before parsing so that XElement.Parse accepts the text, since
-            // it knows only the XML entities. This relies on the decoded page still being
-            // well-formed XML.
-            var document = XElement.Parse(WebUtility.HtmlDecode(File.ReadAllText(_htmlReporter.ReportFile.FullName)));
+            // Named HTML entities are decoded before parsing so that XElement.Parse accepts the
+            // text, since it knows only the XML entities. Those are kept, so escaped markup
+            // characters stay escaped.
+            var document = XElement.Parse(Regex.Replace(File.ReadAllText(_htmlReporter.ReportFile.FullName),
+                "&(?!(amp|lt|gt|quot|apos);)\\w+;", entity => WebUtility.HtmlDecode(entity.Value)));
             // Takes the text of the first style element, or null when there is none, and passes it
             // on as the user CSS.
             var styleDefinitions = HtmlToWmlConverter.CleanUpCss((string)document.Descendants()
@@ -152,6 +154,7 @@ BDO[DIR=""rtl""] { direction: rtl; unicode-bidi: bidi-override }
             // The temporary HTML file is deleted only after the conversion and save succeed, so it
             // is left behind if either one throws.
             _htmlReporter.ReportFile.Delete();
+            File.Delete(Path.ChangeExtension(_htmlReporter.ReportFile.FullName, ".tmp"));
         }
     }
 }

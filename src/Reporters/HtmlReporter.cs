@@ -106,9 +106,9 @@ namespace PelsaVel.Reports.Reporters
         private IHtmlContent CreateTableCell(TableCell tableCell)
         {
             var cell = new TagBuilder("div");
-            // Text is appended as raw HTML: newlines become line breaks and German umlauts become
-            // named entities. Any other markup characters in the text pass through unescaped.
-            cell.InnerHtml.AppendHtml(tableCell.Text.Replace(Environment.NewLine, "<br/>").Replace("ä", "&auml;").Replace("Ä", "&Auml;")
+            // The markup characters are escaped first, then the text is appended as raw HTML:
+            // newlines become line breaks and German umlauts become named entities.
+            cell.InnerHtml.AppendHtml(tableCell.Text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace(Environment.NewLine, "<br/>").Replace("ä", "&auml;").Replace("Ä", "&Auml;")
                     .Replace("ö", "&ouml;")
                     .Replace("Ö", "&Ouml;")
                     .Replace("ü", "&uuml;")

@@ -15,7 +15,7 @@ namespace PelsaVel.Reports.Tests
         {
             var path = WriteReport(".docx", reporter =>
             {
-                reporter.WriteHeading(1, "Intro", HorizontalAlignment.Center);
+                reporter.WriteHeading(1, "R&D <Intro>", HorizontalAlignment.Center);
                 reporter.WriteTable(SampleTable());
             });
 
@@ -23,7 +23,7 @@ namespace PelsaVel.Reports.Tests
             {
                 var body = document.MainDocumentPart.Document.Body;
                 var heading = body.Elements<Docx.Paragraph>().First();
-                Assert.Equal("Intro", heading.InnerText);
+                Assert.Equal("R&D <Intro>", heading.InnerText);
                 Assert.Equal(Docx.JustificationValues.Center, heading.ParagraphProperties.Justification.Val.Value);
                 var rows = body.Descendants<Docx.TableRow>().ToList();
                 Assert.Equal(new[] { 3, 3, 1 }, rows.Select(row => row.Elements<Docx.TableCell>().Count()));

@@ -48,6 +48,7 @@ namespace PelsaVel.Reports.Tests
                 reporter.WriteHeading(9, "High", HorizontalAlignment.Left);
                 reporter.WriteHorizontalRule();
                 reporter.WriteParagraph(SampleTable());
+                reporter.WriteTable(new Table(1, new TableRow(new TableCell("<b>R&D</b>"))));
             }));
 
             Assert.Contains("<h2 align=\"Center\">Intro</h2>", html);
@@ -59,6 +60,7 @@ namespace PelsaVel.Reports.Tests
             Assert.Contains("<td style=\"border-style: solid; border-width: 2px 3px 4px 1px;\"><div>a<br/>b</div>", html);
             Assert.Contains("<div style=\"text-align: right;\">7</div>", html);
             Assert.Contains("<td colspan=\"3\"><div>Total</div>", html);
+            Assert.Contains("<td><div>&lt;b&gt;R&amp;D&lt;/b&gt;</div>", html);
         }
 
         [Fact]
