@@ -127,12 +127,12 @@ namespace PelsaVel.Reports.Reporters
                     break;
             }
 
-            var click = new TagBuilder(tableCell.IsHead ? "th" : "td");
-            click.InnerHtml.AppendLine(cell);
+            var tag = new TagBuilder(tableCell.IsHead ? "th" : "td");
+            tag.InnerHtml.AppendLine(cell);
             // A span of 1 is left implicit. A span of 0 is still written as colspan="0".
             if (tableCell.ColumnSpan != 1)
             {
-                click.Attributes.Add("colspan", tableCell.ColumnSpan.ToString());
+                tag.Attributes.Add("colspan", tableCell.ColumnSpan.ToString());
             }
 
             HashSet<string> styles = new HashSet<string>();
@@ -146,10 +146,10 @@ namespace PelsaVel.Reports.Reporters
 
             if (styles.Any())
             {
-                click.Attributes.Add("style", string.Join(" ", styles));
+                tag.Attributes.Add("style", string.Join(" ", styles));
             }
 
-            return click;
+            return tag;
         }
 
         /// <summary>
