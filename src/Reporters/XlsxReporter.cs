@@ -80,7 +80,6 @@ namespace PelsaVel.Reports.Reporters
         /// </summary>
         public override void Dispose()
         {
-            string finalFilename = ReportFile.FullName;
             var workbook = new WorkbookDfn()
             {
                 Worksheets = new[]
@@ -93,7 +92,7 @@ namespace PelsaVel.Reports.Reporters
                     }
                 }
             };
-            SpreadsheetWriter.Write(finalFilename, workbook);
+            SpreadsheetWriter.Write(ReportFile.FullName, workbook);
         }
     }
 }
